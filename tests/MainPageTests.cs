@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Linq;
 using SilverlightApplication9;
 using Xunit;
 
@@ -61,5 +62,25 @@ public class MainPageTests
     Station france = model.StationList[3];
     france.IsChecked = false;
     Assert.Null(france.OverflyReason);
+  }
+
+  // A misspelt binding path leaves a column silently empty.
+  [Fact]
+  public void GridBindingsNameRealProperties()
+  {
+    XElement page = XElement.Load(typeof(MainPage).Assembly.GetManifestResourceStream("MainPage.xaml"));
+    XAttribute itemsSource = page.Descendants().Single(e => e.Name.LocalName == "DataGrid").Attribute("ItemsSource");
+    Assert.NotNull(typeof(OverflyAdvisoryViewModel).GetProperty(BindingPath(itemsSource)));
+    IEnumerable<XAttribute> cells = page.Descendants().Attributes().Where(a => a != itemsSource && a.Value.StartsWith("{Binding"));
+    Assert.NotEmpty(cells);
+    foreach (XAttribute cell in cells)
+    {
+      Assert.True(typeof(Station).GetProperty(BindingPath(cell)) != null, cell.ToString());
+    }
+  }
+
+  static string BindingPath(XAttribute binding)
+  {
+    return binding.Value.Substring("{Binding".Length).Split(',', '}')[0].Trim();
   }
 }
