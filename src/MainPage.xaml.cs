@@ -370,11 +370,13 @@ namespace SilverlightApplication9
       {
         case "IsChecked":
 
-          // Unticking resets the reason to a new entry with a null code and clears the aircraft.
+          // Unticking resets the reason to the list's default entry, the one with a null code (a new
+          // such entry where the station has no list), and clears the aircraft.
           // These setters raise their own change events.
           if (!this.IsChecked)
           {
-            this.OverflyReason = new OverflyReasonInfo { ReasonName = "Please select a Station!" };
+            this.OverflyReason = (this.ReasonList == null ? null : this.ReasonList.FirstOrDefault(x => x.ReasonCode == null))
+              ?? new OverflyReasonInfo { ReasonName = "Please select a Station!" };
             this.ChargeableAircraft = "";
           }
           // IsEnabled always mirrors IsChecked after a change.
