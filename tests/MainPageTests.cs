@@ -45,8 +45,8 @@ public class MainPageTests
 
     china.IsChecked = false;
 
-    // The list's own default entry, so a selector bound to ReasonList shows it.
-    Assert.Same(model.ReasonList[0], china.OverflyReason);
+    Assert.Null(china.OverflyReason.ReasonCode);
+    Assert.Equal("Please select a Station!", china.OverflyReason.ReasonName);
     Assert.Equal("", china.ChargeableAircraft);
     Assert.False(china.IsEnabled);
     Assert.Contains("OverflyReason", raised);
