@@ -159,7 +159,7 @@ namespace SilverlightApplication9
       get { return overflyAdvisory; }
       set
       {
-        // Reference comparison. OverflyReasonInfo does not override Equals.
+        // Reference comparison. OverflyAdvisoryInfo does not override Equals.
         if (overflyAdvisory != value)
         {
           overflyAdvisory = value;
